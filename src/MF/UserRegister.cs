@@ -1,0 +1,10 @@
+using Bralerio.Shared.DataAccess;
+using Bralerio.Shared.VMGold;
+using System.Data.SqlClient;
+
+namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
+{
+    public partial class UserRegister : Bralerio.AppServices.DataAccess.IDAL.VMGold.MF.IUserRegisterDAL, Bralerio.AppServices.DataAccess.IDAL.VMGold.IDEMasterDetailDAL
+    {
+    }
+}
