@@ -6,5 +6,14 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
 {
     public partial class UserRegister : Bralerio.AppServices.DataAccess.IDAL.VMGold.MF.IUserRegisterDAL, Bralerio.AppServices.DataAccess.IDAL.VMGold.IDEMasterDetailDAL
     {
+        bool Bralerio.AppServices.DataAccess.IDAL.VMGold.IDEMasterDetailDAL.DeleteMasterDetail(object primaryKey)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        bool Bralerio.AppServices.DataAccess.IDAL.VMGold.IDEMasterDetailDAL.ValidateMasterDetail(System.Data.DataRow masterDetail)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }
