@@ -1,0 +1,54 @@
+using System.Configuration;
+using System.Data;
+using System.Data.SqlClient;
+using SqlServerStandIn;
+using Xunit;
+
+/// <summary>
+/// Starts the SQL Server stand-in in-process on a free loopback port with the db/ scripts,
+/// and writes the connection-strings file that ConfigFilePath names.
+/// </summary>
+public sealed class StandIn : IDisposable
+{
+    public const string DataKey = "WMData";
+    private readonly Engine engine;
+    private readonly TdsServer server;
+
+    public StandIn()
+    {
+        string root = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(root, "db"))) root = Path.GetDirectoryName(root);
+        engine = new Engine(Path.Combine(root, "db"));
+        server = new TdsServer(engine, 0);
+        server.Start();
+        ConnectionString = "Data Source=127.0.0.1," + server.Port + ";Initial Catalog=WMAdmin;User ID=sa;Password=sa;Encrypt=false";
+        File.WriteAllText(Path.GetFullPath(ConfigurationManager.AppSettings["ConfigFilePath"]),
+            "<?xml version=\"1.0\"?><configuration><connectionStrings>" +
+            "<add name=\"WMAdmin\" connectionString=\"" + ConnectionString + "\" />" +
+            "<add name=\"" + DataKey + "\" connectionString=\"" + ConnectionString + "\" />" +
+            "</connectionStrings></configuration>");
+    }
+
+    public string ConnectionString { get; }
+
+    /// <summary>Runs a T-SQL batch (test data in, or a look at what a job stored); answers its first result set.</summary>
+    public DataTable Run(string sql)
+    {
+        using (SqlConnection connection = new SqlConnection(ConnectionString))
+        using (SqlDataAdapter adapter = new SqlDataAdapter(sql, connection))
+        {
+            DataSet ds = new DataSet();
+            adapter.Fill(ds);
+            return ds.Tables.Count > 0 ? ds.Tables[0] : null;
+        }
+    }
+
+    public void Dispose()
+    {
+        server.Dispose();
+        engine.Dispose();
+    }
+}
+
+[CollectionDefinition("db")]
+public class DbCollection : ICollectionFixture<StandIn> { }
