@@ -1089,7 +1089,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 else
                     objDataLib = new DataLib(DBSettings.DBSourceKey, ConfigurationManager.AppSettings["ConfigFilePath"]);
                 strsql = "WM" + DBOwn + "." + DBSettings.DBObjectOwner + ".spSMISAUMMISMATCHUsage " + IFAID;
-                objDataLib.ExecuteNonQuery(CommandType.StoredProcedure, strsql);
+                objDataLib.ExecuteNonQuery(CommandType.Text, strsql);
                
                 
              

@@ -37,9 +37,8 @@ namespace SqlServerStandIn
         internal readonly object Sync = new();
         internal readonly SqliteConnection Conn;
         internal readonly Dictionary<string, DbObj> Objects = new(StringComparer.OrdinalIgnoreCase);
-        internal readonly List<string> LoadErrors = new();
         readonly Dictionary<string, string> dbs = new(StringComparer.OrdinalIgnoreCase);
-        readonly Dictionary<string, List<string>> files = new(StringComparer.OrdinalIgnoreCase);
+        readonly Dictionary<string, string> files = new(StringComparer.OrdinalIgnoreCase);
         internal int TxSession; // the session whose changes the undo log records now (0: none)
         internal SqlServerError Pending; // an error raised inside a SQLite function call
         int lastId;
@@ -50,12 +49,8 @@ namespace SqlServerStandIn
             Conn.Open();
             Functions();
             Run("CREATE TABLE [~undo](id INTEGER PRIMARY KEY, sid INT, q TEXT)", null);
-            var all = Directory.Exists(scriptsDirectory)
-                ? Directory.GetFiles(scriptsDirectory, "*.sql").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n, StringComparer.Ordinal).ToList()
-                : new List<string>();
-            foreach (var db in all.Select(n => n.Split('.')[0]).Distinct(StringComparer.OrdinalIgnoreCase))
-                files[db] = all.Where(n => n.Split('.')[0].Equals(db, StringComparison.OrdinalIgnoreCase))
-                    .Select(n => Path.Combine(scriptsDirectory, n + ".sql")).ToList();
+            foreach (var f in Directory.Exists(scriptsDirectory) ? Directory.GetFiles(scriptsDirectory, "*.sql") : new string[0])
+                files[Path.GetFileNameWithoutExtension(f)] = f;
             foreach (var db in files.Keys.Where(k => !k.Equals("WMIFA", StringComparison.OrdinalIgnoreCase)).ToList())
                 Create(db, db);
         }
@@ -92,15 +87,14 @@ namespace SqlServerStandIn
             try
             {
                 var s = new Session(this, db, NewId());
-                foreach (var file in files[template])
-                    foreach (var (batch, line) in SplitGo(File.ReadAllText(file)))
-                        try { s.RunScript(batch); }
-                        catch (SqlServerError ex)
-                        {
-                            var msg = $"{Path.GetFileName(file)} (batch at line {line}, database {db}): {ex.Message}";
-                            LoadErrors.Add(msg);
-                            Console.Error.WriteLine("stand-in: " + msg);
-                        }
+                var file = files[template];
+                foreach (var (batch, line) in SplitGo(File.ReadAllText(file)))
+                    try { s.RunScript(batch); }
+                    catch (SqlServerError ex)
+                    {
+                        var msg = $"{Path.GetFileName(file)} (batch at line {line}, database {db}): {ex.Message}";
+                        Console.Error.WriteLine("stand-in: " + msg);
+                    }
             }
             finally { TxSession = save; }
         }
