@@ -291,8 +291,6 @@ GO
 CREATE TABLE IFARepoHead (IFAID INT PRIMARY KEY, Title VARCHAR(200), LHSubHead VARCHAR(200), LHLine1 VARCHAR(200), LHLine2 VARCHAR(200), TeleMobiNumb VARCHAR(100),
   EmaiWebSiteURL VARCHAR(200), WebSiteURL VARCHAR(200), Logo VARBINARY(MAX))
 GO
-CREATE TABLE TempTableMade (TableName VARCHAR(100))
-GO
 CREATE TABLE PlanMast (PlanID INT PRIMARY KEY, PlanName VARCHAR(100), TypeID VARCHAR(10), IsActive INT DEFAULT (1))
 GO
 CREATE TABLE PlanRate (PlanRateID INT PRIMARY KEY, PlanID INT, PlanType VARCHAR(10), OptiID INT, Amount INT, Days INT)
@@ -406,8 +404,9 @@ GO
 CREATE PROCEDURE [dbo].[spDropTempTable] @TableName VARCHAR(100)
 AS
 BEGIN
-  DELETE FROM TempTableMade WHERE TableName = @TableName
-  IF @TableName = '#TempCustWallDeta' INSERT INTO TempTableMade (TableName) VALUES (@TableName)
+  IF @TableName = '#TempIFASubsModuDeta' AND OBJECT_ID('tempdb..#TempIFASubsModuDeta') IS NOT NULL DROP TABLE #TempIFASubsModuDeta
+  IF @TableName = '#TempCustWallDeta' AND OBJECT_ID('tempdb..#TempCustWallDeta') IS NOT NULL DROP TABLE #TempCustWallDeta
+  IF @TableName = '#TempIFApromoDtls' AND OBJECT_ID('tempdb..#TempIFApromoDtls') IS NOT NULL DROP TABLE #TempIFApromoDtls
 END
 GO
 CREATE PROCEDURE [dbo].[spifaSubsModuDetaSave] @SubsDetaID INT
@@ -419,11 +418,8 @@ BEGIN
   WHERE SubsModuDetaID IN (SELECT SubsModuDetaID FROM #TempIFASubsModuDeta WHERE SubsModuDetaID > 0)
   INSERT INTO IFASubsModuDeta (SubsDetaID, LoginCount, AddOnModuelID, IsCanc, CancDate, CreaDate)
   SELECT @SubsDetaID, LoginCount, AddOnModuelID, ISNULL(IsCanc, 0), CancDate, creaDate FROM #TempIFASubsModuDeta WHERE ISNULL(SubsModuDetaID, 0) = 0
-  IF EXISTS (SELECT TableName FROM TempTableMade WHERE TableName = '#TempCustWallDeta')
-  BEGIN
+  IF OBJECT_ID('tempdb..#TempCustWallDeta') IS NOT NULL
     INSERT INTO CustWallDeta (IFAID, InvoMastID, AddonID, Amount, ServiceTax, CreaOn, IsDone) SELECT IFAID, InvoMastID, AddonID, Amount, ServiceTax, CreaOn, IsDone FROM #TempCustWallDeta
-    DELETE FROM TempTableMade WHERE TableName = '#TempCustWallDeta'
-  END
   SELECT COUNT(*) AS ModuCount FROM IFASubsModuDeta WHERE SubsDetaID = @SubsDetaID AND ISNULL(IsCanc, 0) = 0
 END
 GO
