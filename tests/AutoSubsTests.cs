@@ -1,6 +1,7 @@
 using System.Data;
 using Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF;
 using Xunit;
+using static StandIn;
 
 [Collection("db")]
 public class AutoSubsTests
@@ -12,8 +13,6 @@ public class AutoSubsTests
     void Adv(int ifa, string key = StandIn.DataKey) =>
         db.Run($"INSERT INTO IFAMast (IFAID, IFAName, EmailID, MobileNo, DBKey) VALUES ({ifa}, 'Advisor {ifa}', 'a{ifa}@mail.in', '98000{ifa}', '{key}')");
     static DataRow[] Of(DataSet ds, int ifa, int table = 0) => ds.Tables[table].Select("IFAID = " + ifa, ds.Tables[table].Columns[0].ColumnName);
-    static string[] Col(DataTable t, string c) => t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[c])).ToArray();
-    static string[] Col(IEnumerable<DataRow> rows, string c) => rows.Select(r => Convert.ToString(r[c])).ToArray();
 
     [Fact]
     public void Job13_subscriptions_are_listed_logged_finished_and_advisor_logins_read()

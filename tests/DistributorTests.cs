@@ -1,6 +1,7 @@
 using System.Data;
 using Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF;
 using Xunit;
+using static StandIn;
 
 [Collection("db")]
 public class DistributorTests
@@ -9,7 +10,6 @@ public class DistributorTests
     readonly DistributorDAL dal = new DistributorDAL();
     public DistributorTests(StandIn db) { this.db = db; }
 
-    static string[] Col(DataTable t, string c) => t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[c])).ToArray();
     static readonly string[] Cols = ("InvoLogID InvoNumb InvoDate ARNCode MFAdd MFEmaiID RegiNumb AMCName AMCAdd InvoMonthYear IsBrokarage DistComm NetBrokAmt " +
         "ServiceTax Total MFName MFMobile PanNo CGST SGST IGST AMCState OthrAMCName AMCGSTRegiNo SACCode AMCPAN AMCGSTDetaID GSTApplicable DistCommText").Split(' ');
 

@@ -1,6 +1,7 @@
 using System.Data;
 using Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF;
 using Xunit;
+using static StandIn;
 
 [Collection("db")]
 public class FactSheetTests
@@ -9,7 +10,6 @@ public class FactSheetTests
     readonly IFAFactSheetDAL dal = new IFAFactSheetDAL();
     public FactSheetTests(StandIn db) { this.db = db; }
 
-    static string[] Col(DataTable t, string c) => t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[c])).ToArray();
     static string[] Names(DataSet ds) => ds.Tables.Cast<DataTable>().Select(t => t.TableName).ToArray();
     void Adv(int ifa, string key) => db.Run($"INSERT INTO IFAMast (IFAID, IFAName, City, DBKey) VALUES ({ifa}, 'Advisor {ifa}', 'Pune', {key})");
     void Log(int ifa, string cat, int count, int daysAgo, string status = "Success", int type = 0) =>

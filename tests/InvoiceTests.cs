@@ -1,6 +1,7 @@
 using System.Data;
 using Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF;
 using Xunit;
+using static StandIn;
 
 [Collection("db")]
 public class InvoiceTests
@@ -30,7 +31,6 @@ public class InvoiceTests
         foreach (DataTable t in tables) ds.Tables.Add(t ?? new DataTable());
         return ds;
     }
-    static string[] Col(DataTable t, string c) => t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[c])).ToArray();
     static DataRow[] Of(DataTable t, int ifa) => t.Select("IFAID = " + ifa);
     static int Int(object o) => Convert.ToInt32(o);
 

@@ -1,6 +1,7 @@
 using System.Data;
 using Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF;
 using Xunit;
+using static StandIn;
 
 [Collection("db")]
 public class LookUpTests
@@ -9,7 +10,6 @@ public class LookUpTests
     readonly LookUpDAL dal = new LookUpDAL();
     public LookUpTests(StandIn db) { this.db = db; }
 
-    static string[] Col(DataTable t, string c) => t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[c])).ToArray();
 
     [Fact]
     public void Job1_reference_lists_for_forms()

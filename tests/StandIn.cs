@@ -43,6 +43,11 @@ public sealed class StandIn : IDisposable
         }
     }
 
+    /// <summary>The values of one column, as text.</summary>
+    public static string[] Col(DataTable t, string c) => Col(t.Rows.Cast<DataRow>(), c);
+
+    public static string[] Col(IEnumerable<DataRow> rows, string c) => rows.Select(r => Convert.ToString(r[c])).ToArray();
+
     public void Dispose()
     {
         server.Dispose();
