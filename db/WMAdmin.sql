@@ -775,10 +775,12 @@ BEGIN
   WHERE InvoDate >= CAST(@InvoDate AS DATETIME) AND (@InvoNo = 0 OR InvoNo = @InvoNo) ORDER BY InvoNo
 END
 GO
+-- @xmlInvodeta: <Invoices><Invoice InvoNo="n" />...</Invoices>, one Invoice per queued invoice to mark printed
 CREATE PROCEDURE [dbo].[spUpdaPrintInvoDeta] @xmlInvodeta VARCHAR(MAX)
 AS
 BEGIN
-  UPDATE PrintInvoMast SET IsPrinted = 1, PrinOn = GETDATE(), PrinXml = @xmlInvodeta WHERE IsPrinted = 0
+  UPDATE PrintInvoMast SET IsPrinted = 1, PrinOn = GETDATE(), PrinXml = @xmlInvodeta
+  WHERE IsPrinted = 0 AND CHARINDEX('InvoNo="' + CAST(InvoNo AS VARCHAR(20)) + '"', @xmlInvodeta) > 0
   SELECT PrintInvoID, InvoMastID, IFAID, InvoNo, IsPrinted, PrinOn FROM PrintInvoMast WHERE PrinXml = @xmlInvodeta ORDER BY InvoNo
 END
 GO

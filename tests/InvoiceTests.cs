@@ -191,8 +191,9 @@ public class InvoiceTests
         Assert.Equal(new[] { "1180", "2360" }, printed.Select(p => p["TotalAmount"].ToString()));
         Assert.Equal(new[] { n2 }, Col(dal.FetchPrintInvoDeta(Today, int.Parse(n2)).Tables[0], "InvoNo"));
 
-        DataTable batch = dal.UpdaPrintInvoDeta("<Invoices batch=\"421\"/>").Tables[0];
-        Assert.Equal(new[] { "1", "1" }, Of(batch, 421).Select(p => p["IsPrinted"].ToString()));
+        DataTable batch = dal.UpdaPrintInvoDeta($"<Invoices><Invoice IFAID=\"421\" InvoNo=\"{n1}\" /></Invoices>").Tables[0];
+        Assert.Equal(new[] { n1 + " 1" }, batch.Rows.Cast<DataRow>().Select(p => p["InvoNo"] + " " + p["IsPrinted"]));
+        Assert.Equal("0", dal.FetchPrintInvoDeta(Today, int.Parse(n2)).Tables[0].Rows[0]["IsPrinted"].ToString());
         DataSet print = dal.GetGstPrintDeta(n1);
         Assert.Equal(new[] { "Advisor 421", "27ABCDE1234F1Z5", "1" }, new[] { "IFAName", "GSTNumb", "IsPrinted" }.Select(c => print.Tables[0].Rows[0][c].ToString()));
         Assert.Equal(2, print.Tables[1].Rows.Count);
