@@ -1,6 +1,7 @@
 using System.Data;
 using Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF;
 using Xunit;
+using static StandIn;
 
 [Collection("db")]
 public class IFAMastTests
@@ -12,16 +13,8 @@ public class IFAMastTests
     void Adv(int ifa, string extra = "", string vals = "") =>
         db.Run($"INSERT INTO IFAMast (IFAID, CustID, IFAName, EmailID, MobileNo, SubDomainName{extra}) VALUES ({ifa}, '7{ifa}', 'Advisor {ifa}', 'a{ifa}@mail.in', '9000000{ifa}', 'sub{ifa}'{vals})");
 
-    static DataTable Table(string cols, params object[][] rows)
-    {
-        DataTable t = new DataTable();
-        foreach (string c in cols.Split(',')) t.Columns.Add(c);
-        foreach (object[] r in rows) t.Rows.Add(r);
-        return t;
-    }
     static string[] Col(DataTable t, string c, string filter = null) =>
-        (filter == null ? t.Rows.Cast<DataRow>() : t.Select(filter)).Select(r => Convert.ToString(r[c])).ToArray();
-    static int Int(object o) => Convert.ToInt32(o);
+        StandIn.Col(filter == null ? t.Rows.Cast<DataRow>() : t.Select(filter), c);
 
     // A registration as business code makes it: the empty row GetMasterRow answers for an unknown id, filled by ordinal.
     DataRow Registration(string first, string mail, string sub)

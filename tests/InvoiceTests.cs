@@ -18,13 +18,6 @@ public class InvoiceTests
     void Rates(int plan, int amount, string type = "Y", int days = 365) =>
         db.Run($"INSERT INTO PlanRate (PlanRateID, PlanID, PlanType, OptiID, Amount, Days) VALUES ({plan}, {plan}, '{type}', 1, {amount}, {days})");
 
-    static DataTable Table(string cols, params object[][] rows)
-    {
-        DataTable t = new DataTable();
-        foreach (string c in cols.Split(',')) t.Columns.Add(c);
-        foreach (object[] r in rows) t.Rows.Add(r);
-        return t;
-    }
     static DataSet Set(params DataTable[] tables)
     {
         DataSet ds = new DataSet();
@@ -32,7 +25,6 @@ public class InvoiceTests
         return ds;
     }
     static DataRow[] Of(DataTable t, int ifa) => t.Select("IFAID = " + ifa);
-    static int Int(object o) => Convert.ToInt32(o);
 
     // Tables[1] detail rows, Tables[2] the master row, as SaveInvoDeta reads them.
     int Invoice(int ifa, string track, int amount, int tax, params object[][] lines) =>

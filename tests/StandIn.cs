@@ -48,6 +48,17 @@ public sealed class StandIn : IDisposable
 
     public static string[] Col(IEnumerable<DataRow> rows, string c) => rows.Select(r => Convert.ToString(r[c])).ToArray();
 
+    /// <summary>A table of text columns, as business code hands the DAL its input.</summary>
+    public static DataTable Table(string cols, params object[][] rows)
+    {
+        DataTable t = new DataTable();
+        foreach (string c in cols.Split(',')) t.Columns.Add(c);
+        foreach (object[] r in rows) t.Rows.Add(r);
+        return t;
+    }
+
+    public static int Int(object o) => Convert.ToInt32(o);
+
     public void Dispose()
     {
         server.Dispose();
