@@ -235,10 +235,9 @@ GO
 CREATE PROCEDURE [dbo].[spGetImpoFileLogData] @FromDate DATETIME, @ToDate DATETIME, @IFAID VARCHAR(20), @pageSize INT = 0
 AS
 BEGIN
-  DECLARE @F DATETIME = CASE WHEN @FromDate < @ToDate THEN @FromDate ELSE @ToDate END, @T DATETIME = CASE WHEN @FromDate < @ToDate THEN @ToDate ELSE @FromDate END
-  SELECT COUNT(*) AS FileCount, SUM(CASE WHEN Status = 'Failed' THEN 1 ELSE 0 END) AS FailedCount, ISNULL(SUM(RecoCount), 0) AS RecoCount FROM ImpoFileLog WHERE ImpoDate BETWEEN @F AND @T
-  SELECT a.ImpoLogID, a.FileName, a.ImpoType, a.DistID, a.Status, a.RecoCount, a.ImpoDate FROM ImpoFileLog a WHERE a.ImpoDate BETWEEN @F AND @T
-    AND (ISNULL(@pageSize, 0) = 0 OR (SELECT COUNT(*) FROM ImpoFileLog b WHERE b.ImpoDate BETWEEN @F AND @T AND b.ImpoLogID > a.ImpoLogID) < @pageSize) ORDER BY a.ImpoLogID DESC
+  SELECT COUNT(*) AS FileCount, SUM(CASE WHEN Status = 'Failed' THEN 1 ELSE 0 END) AS FailedCount, ISNULL(SUM(RecoCount), 0) AS RecoCount FROM ImpoFileLog WHERE ImpoDate BETWEEN @FromDate AND @ToDate
+  SELECT a.ImpoLogID, a.FileName, a.ImpoType, a.DistID, a.Status, a.RecoCount, a.ImpoDate FROM ImpoFileLog a WHERE a.ImpoDate BETWEEN @FromDate AND @ToDate
+    AND (ISNULL(@pageSize, 0) = 0 OR (SELECT COUNT(*) FROM ImpoFileLog b WHERE b.ImpoDate BETWEEN @FromDate AND @ToDate AND b.ImpoLogID > a.ImpoLogID) < @pageSize) ORDER BY a.ImpoLogID DESC
 END
 GO
 CREATE PROCEDURE [dbo].[GetAssetClassWiseDataCount]

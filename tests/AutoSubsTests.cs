@@ -145,7 +145,7 @@ public class AutoSubsTests
     [Fact]
     public void Job16_WBR2A_references_are_counted_requested_and_listed()
     {
-        Adv(206);
+        Adv(206, StandIn.PoolOfOneKey);
         dal.SetAutoAUMRequest("206", "W", "9");
         string run = db.Run("SELECT MAX(AutoAUMID) FROM AutoAUMLog WHERE IFAID = 206").Rows[0][0].ToString();
         int id = Convert.ToInt32(run);

@@ -48,13 +48,13 @@ public class FactSheetTests
     }
 
     [Fact]
-    public void Job11_advisor_without_key_uses_the_admin_connection_and_unknown_advisor_fails()
+    public void Job11_advisor_without_key_or_key_row_uses_the_admin_connection()
     {
         Adv(141, "NULL");
         db.Run("INSERT INTO WM00141.dbo.InveData (ClieID, AssetClass, Amount) VALUES (1, 'GI', 100), (2, 'GI', 50)");
         Assert.Equal(new[] { "2" }, Col(dal.GetAssetClassWiseDataCount(141).Tables[0], "DataCount"));
         Assert.Equal(19, dal.GetIFAFactSheet(141, 0).Tables.Count);
-        Assert.ThrowsAny<Exception>(() => dal.GetIFAFactSheet(198, 0));
+        Assert.Empty(dal.GetAssetClassWiseDataCount(198).Tables[0].Rows);
     }
 
     [Fact]

@@ -63,7 +63,9 @@ public class IFAMastTests
         Assert.Equal(DataRowState.Detached, empty.RowState);
         Assert.True(empty.Table.Columns.Count >= 70 && empty.IsNull(0));
 
-        string[] saved = dal.MasterDetailSave(Registration("Asha", "asha305@mail.in", "asha305"), Detail("Asha Advisory", new object[] { 2, 321 }, new object[] { 1, 322 })).Split('~');
+        DataRow reg = Registration("Asha", "asha305@mail.in", "asha305");
+        reg[42] = reg[15];
+        string[] saved = dal.MasterDetailSave(reg, Detail("Asha Advisory", new object[] { 2, 321 }, new object[] { 1, 322 })).Split('~');
         int ifa = Int(saved[0]), subs = Int(saved[1]);
         try
         {
@@ -73,6 +75,8 @@ public class IFAMastTests
                 new[] { back[0], back[4], back[7], back[27], back[33], back[20], back[49] });
             Assert.NotEqual("Secret#1", back[15]);
             Assert.False(string.IsNullOrEmpty(Convert.ToString(back[15])));
+            // The security answer is kept as the password is, keyed on the e-mail: the same text gives the same stored value.
+            Assert.Equal(back[15], back[42]);
 
             DataSet detail = dal.GetDetailData(ifa);
             Assert.Equal("Asha Advisory", detail.Tables[0].Rows[0]["Title"]);
@@ -113,12 +117,13 @@ public class IFAMastTests
         Adv(303, ", DBKey", $", '{StandIn.DataKey}'");
         Adv(304, ", DBKey", $", '{StandIn.DataKey}'");
         DataRow row = dal.GetMasterRow(303);
-        row[4] = "Meena"; row[6] = "Shah"; row[7] = "Meena Shah"; row[15] = "Pass#303"; row[29] = "WM00303"; row[65] = "27ABCDE1234F1Z5"; row[66] = "2026-12-01";
+        row[4] = "Meena"; row[6] = "Shah"; row[7] = "Meena Shah"; row[15] = "Pass#303"; row[42] = "Pass#303"; row[29] = "WM00303"; row[65] = "27ABCDE1234F1Z5"; row[66] = "2026-12-01";
         dal.CustDetailUpdate(row);
 
         DataRow back = dal.GetMasterRow(303);
         Assert.Equal(new object[] { "Meena Shah", "27ABCDE1234F1Z5", "01/Dec/2026" }, new[] { back[7], back[65], back[66] });
         Assert.NotEqual("WM00303", back[29]);
+        Assert.Equal(back[15], back[42]);
         DataTable user = db.Run("SELECT EmaiID, Password, FullName, FirstName, LastName FROM WM00303.dbo.UserMast");
         Assert.Equal(new object[] { "a303@mail.in", back[15], "Meena Shah", "Meena", "Shah" }, user.Rows[0].ItemArray);
 
@@ -127,8 +132,15 @@ public class IFAMastTests
         dal.UpadUserMast("a304@mail.in", "Pass304", "304");
         Assert.Equal(new object[] { "NewPass", "Meena Shah" }, db.Run("SELECT Password, FullName FROM WM00303.dbo.UserMast").Rows[0].ItemArray);
         Assert.Equal("Pass304", db.Run("SELECT Password FROM WM00304.dbo.UserMast").Rows[0][0]);
-        // No DB key row for the advisor: spGetIFADBKey answers no row and the call fails.
-        Assert.ThrowsAny<Exception>(() => dal.UpadUserMast("x@mail.in", "p", "397"));
+        // No DB key row for the advisor: the user is written through the admin connection.
+        dal.UpadUserMast("x@mail.in", "p", "397");
+        Assert.Equal("p", db.Run("SELECT Password FROM WM00397.dbo.UserMast WHERE EmaiID = 'x@mail.in'").Rows[0][0]);
+        // A key that names no connection: the admin update stays committed and its real error reaches the caller.
+        Adv(305, ", DBKey", ", 'NoSuchKey'");
+        DataRow lost = dal.GetMasterRow(305);
+        lost[7] = "Lost Key";
+        Assert.Throws<System.Configuration.ConfigurationErrorsException>(() => dal.CustDetailUpdate(lost));
+        Assert.Equal("Lost Key", dal.GetMasterRow(305)[7]);
 
         Assert.Equal(new[] { 1, 1, 0 }, new[] { dal.UpdaCustID(303, 9303), dal.UpdaCustID(304, 9304), dal.UpdaCustID(396, 9396) });
         Assert.Equal(new[] { "9303", "9304" }, Col(db.Run("SELECT CustID FROM IFAMast WHERE IFAID IN (303, 304) ORDER BY IFAID"), "CustID"));

@@ -11,6 +11,8 @@ using Xunit;
 public sealed class StandIn : IDisposable
 {
     public const string DataKey = "WMData";
+    /// <summary>A key whose pool holds one connection: a connection left open makes the next use of the key time out.</summary>
+    public const string PoolOfOneKey = "WMPoolOfOne";
     private readonly Engine engine;
     private readonly TdsServer server;
 
@@ -26,6 +28,7 @@ public sealed class StandIn : IDisposable
             "<?xml version=\"1.0\"?><configuration><connectionStrings>" +
             "<add name=\"WMAdmin\" connectionString=\"" + ConnectionString + "\" />" +
             "<add name=\"" + DataKey + "\" connectionString=\"" + ConnectionString + "\" />" +
+            "<add name=\"" + PoolOfOneKey + "\" connectionString=\"" + ConnectionString + ";Max Pool Size=1;Connect Timeout=2\" />" +
             "</connectionStrings></configuration>");
     }
 

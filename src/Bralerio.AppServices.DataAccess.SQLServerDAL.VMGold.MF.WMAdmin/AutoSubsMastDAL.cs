@@ -372,6 +372,14 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             {
                 throw;
             }
+            finally
+            {
+                if (objDataLib != null)
+                {
+                    objDataLib.Close();
+                    objDataLib = null;
+                }
+            }
         }
         public void UpdateAUMProcessStatus(string LogID, string Msg)
         {

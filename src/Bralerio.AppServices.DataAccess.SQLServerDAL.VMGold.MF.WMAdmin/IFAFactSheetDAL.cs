@@ -477,8 +477,8 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                               new SqlParameter( "@pageSize", SqlDbType.Int)                           
                            });
 
-                mParam[0].Value = DateTime.Now;
-                mParam[1].Value = DateTime.Now.AddDays(-7);
+                mParam[0].Value = DateTime.Now.AddDays(-7);
+                mParam[1].Value = DateTime.Now;
                 mParam[2].Value = IFAID;
                 mParam[3].Value = 0;
 
@@ -620,7 +620,8 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
 
                 mSyncStatus = mDb.ExecuteDataset(CommandType.StoredProcedure, mSQL, mParam).Tables[0];
 
-                mDBKey = Convert.ToString(mSyncStatus.Rows[0]["DBKEY"]);
+                if (mSyncStatus.Rows.Count > 0)
+                    mDBKey = Convert.ToString(mSyncStatus.Rows[0]["DBKEY"]);
             }
             catch (SqlException)
             {

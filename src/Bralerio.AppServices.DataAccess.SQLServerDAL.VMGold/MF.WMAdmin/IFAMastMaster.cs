@@ -300,7 +300,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[39].Value = masterRow[39];
                 parameters[40].Value = masterRow[40];
                 parameters[41].Value = 0;
-                parameters[42].Value = decrypt.Encrypt256(Convert.ToString(masterRow[42]), Convert.ToString(masterRow[43]));
+                parameters[42].Value = decrypt.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[42]));
                 parameters[43].Value = masterRow[43];
                 parameters[44].Value = masterRow[44];
                 parameters[45].Value = DateTime.Now;
@@ -2855,7 +2855,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[41] = new SqlParameter("@ForgPassQueID", SqlDbType.Int);
                 parameters[41].Value = 0;
                 parameters[42] = new SqlParameter("@ForgPassQueAnswer", SqlDbType.VarChar);
-                parameters[42].Value = decrypt.Encrypt256(Convert.ToString(masterRow[42]), Convert.ToString(masterRow[43]));
+                parameters[42].Value = decrypt.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[42]));
                 parameters[43] = new SqlParameter("@Remarks", SqlDbType.Text);
                 parameters[43].Value = masterRow[43];
                 parameters[44] = new SqlParameter("@CreaBy", SqlDbType.Int);
@@ -2922,13 +2922,13 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             catch (SqlException ex)
             {
                 //rollback
-                transaction.Rollback();
+                if (transaction.Connection != null) transaction.Rollback();
                 
                 throw;
             }
             catch
             {
-                transaction.Rollback();
+                if (transaction.Connection != null) transaction.Rollback();
                 throw;              
             }
             finally
@@ -2958,7 +2958,8 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
 
                 //Execute the query
                 result = dataLib.ExecuteDataset(CommandType.StoredProcedure, sql, parameters).Tables[0];
-                DBkey = Convert.ToString(result.Rows[0]["DBKEY"]);
+                if (result.Rows.Count > 0)
+                    DBkey = Convert.ToString(result.Rows[0]["DBKEY"]);
 
             }
             catch (SqlException ex)

@@ -398,7 +398,7 @@ namespace Bralerio.Shared
 			try
 			{								
 				objInputStrean = OpenFile(fileNameInput, FileMode.Open, FileAccess.Read);
-				objOutPutStream = OpenFile(fileNameOutput, FileMode.OpenOrCreate, FileAccess.Write);
+				objOutPutStream = OpenFile(fileNameOutput, FileMode.Create, FileAccess.Write);
 				tempStream = EncryptStream256(strKey, objInputStrean);
 				tempStream.WriteTo(objOutPutStream);
 			} 
@@ -425,7 +425,7 @@ namespace Bralerio.Shared
 			try
 			{								
 				objInputStrean = OpenFile(fileNameInput, FileMode.Open, FileAccess.Read);
-				objOutPutStream = OpenFile(fileNameOutput, FileMode.OpenOrCreate, FileAccess.Write);
+				objOutPutStream = OpenFile(fileNameOutput, FileMode.Create, FileAccess.Write);
 				tempStream = DecryptStream256(strKey, objInputStrean);
 				tempStream.WriteTo(objOutPutStream);
 			} 
