@@ -603,7 +603,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
 
             string mDBKey = null;
             DataLib mDb = null;
-            DataTable mSyncStatus = null;
+            DataTable mDBKeyTable = null;
             string mSQL = string.Empty;
             IDbDataParameter[] mParam = null;
 
@@ -618,10 +618,10 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
 
                 mSQL = "WMAdmin." + DBSettings.DBObjectOwner + ".spGetIFADBKey";
 
-                mSyncStatus = mDb.ExecuteDataset(CommandType.StoredProcedure, mSQL, mParam).Tables[0];
+                mDBKeyTable = mDb.ExecuteDataset(CommandType.StoredProcedure, mSQL, mParam).Tables[0];
 
-                if (mSyncStatus.Rows.Count > 0)
-                    mDBKey = Convert.ToString(mSyncStatus.Rows[0]["DBKEY"]);
+                if (mDBKeyTable.Rows.Count > 0)
+                    mDBKey = Convert.ToString(mDBKeyTable.Rows[0]["DBKEY"]);
             }
             catch (SqlException)
             {

@@ -738,12 +738,12 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
         /// <returns>data table that contain details</returns>
         public DataTable GetPlanRateID(int planid, string type)
         {
-            DataTable CountryDS = null;
+            DataTable DataSetResult = null;
 
             IFAMastMaster objIFAMaster = new IFAMastMaster();
             try
             {
-                CountryDS = objIFAMaster.GetPlanRateID(planid, type);
+                DataSetResult = objIFAMaster.GetPlanRateID(planid, type);
             }
             catch (SqlException)
             {
@@ -761,7 +761,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 }
             }
 
-            return CountryDS;
+            return DataSetResult;
         }
 
         public bool SaveMasterDetail(DataRow masterRow, DataSet detailData)
@@ -1573,12 +1573,12 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             }
         }
 
-        public DataSet DeleInvoDeta(int IFAID, int TinyInt, string InvoMastID)
+        public DataSet DeleInvoDeta(int IFAID, int IsDeActive, string InvoMastID)
         {
             IFAMastMaster objIFAMaster = new IFAMastMaster();
             try
             {
-                return objIFAMaster.DeleInvoDeta(IFAID, TinyInt, InvoMastID);
+                return objIFAMaster.DeleInvoDeta(IFAID, IsDeActive, InvoMastID);
             }
             catch (SqlException exception)
             {

@@ -36,7 +36,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             int orderMastID = 0;
             int primaryKey = 0;
             DataTable OrderMast;
-            Security decrypt = new Security();
+            Security security = new Security();
                      #endregion
 
 
@@ -170,10 +170,10 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             IDbDataParameter[] parameters = null;
             IDbTransaction transaction = null;
             IDbConnection connection = null;
-            int ivoMastID = 0;
+            int ifaMastID = 0;
             int subsDetaID = 0;
             int primaryKey = 0;
-            Security decrypt = new Security();
+            Security security = new Security();
 
             #endregion
 
@@ -273,7 +273,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[12].Value = masterRow[12];
                 parameters[13].Value = masterRow[13];
                 parameters[14].Value = masterRow[14];
-                parameters[15].Value =decrypt.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[15]));
+                parameters[15].Value =security.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[15]));
                 parameters[16].Value = masterRow[16];
                 parameters[17].Value = masterRow[17];
                 parameters[18].Value = masterRow[18];
@@ -300,7 +300,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[39].Value = masterRow[39];
                 parameters[40].Value = masterRow[40];
                 parameters[41].Value = 0;
-                parameters[42].Value = decrypt.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[42]));
+                parameters[42].Value = security.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[42]));
                 parameters[43].Value = masterRow[43];
                 parameters[44].Value = masterRow[44];
                 parameters[45].Value = DateTime.Now;
@@ -335,7 +335,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 if (recordsAffected == 1)
                 {
                     isBusinessException = true;
-                    ivoMastID = Convert.ToInt32(((SqlParameter)parameters[0]).Value);
+                    ifaMastID = Convert.ToInt32(((SqlParameter)parameters[0]).Value);
                     parameters = null;
                     parameters = new IDbDataParameter[10];
                     parameters[0] = new SqlParameter("@ID", SqlDbType.Int);
@@ -351,7 +351,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
 
                     //insert parameter values
                     parameters[0].Value = masterRow[0];
-                    parameters[1].Value = ivoMastID;
+                    parameters[1].Value = ifaMastID;
                     if (string.IsNullOrEmpty(Convert.ToString(detailData.Tables[0].Rows[0]["Title"])))
                     { parameters[2].Value = DBNull.Value; }
                     else
@@ -409,7 +409,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
 
                     //insert parameter values
                     parameters[0].Value = 0;
-                    parameters[1].Value = ivoMastID;
+                    parameters[1].Value = ifaMastID;
                     parameters[2].Value = Convert.ToInt32(detailData.Tables[3].Rows[0]["PlanID"]);
                     parameters[3].Value = Convert.ToInt32(detailData.Tables[3].Rows[0]["PlanRateID"]);
                     parameters[4].Value = Convert.ToString(detailData.Tables[3].Rows[0]["SubsType"]);
@@ -444,7 +444,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 //commit the transaction and return result
                 transaction.Commit();
 
-                return ivoMastID+"~"+subsDetaID;
+                return ifaMastID+"~"+subsDetaID;
             }
             catch (SqlException ex)
             {
@@ -1198,7 +1198,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string sql = string.Empty;
             IDbDataParameter[] parameters = null;
             string IsAvail = "";
-            Security decrypt = new Security();
+            Security security = new Security();
             try
             {
                 parameters = new IDbDataParameter[2];
@@ -1898,7 +1898,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string sql = string.Empty;
             IDbDataParameter[] parameters = null;
             string IsAvail = "";
-            Security decrypt = new Security();
+            Security security = new Security();
             try
             {
                 parameters = new IDbDataParameter[5];
@@ -2630,7 +2630,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string sql = string.Empty;
             IDbDataParameter[] parameters = null;
             int isResult = 0;
-            Security decrypt = new Security();
+            Security security = new Security();
             try
             {
                 parameters = new IDbDataParameter[3];
@@ -2754,7 +2754,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
         IDbDataParameter[] parameters = null;
         IDbTransaction transaction = null;
         IDbConnection connection = null;
-        Security decrypt = new Security();
+        Security security = new Security();
             
         try
             {
@@ -2801,7 +2801,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[14] = new SqlParameter("@UserName", SqlDbType.VarChar);
                 parameters[14].Value = masterRow[14];
                 parameters[15] = new SqlParameter("@Password", SqlDbType.VarChar);
-                parameters[15].Value =decrypt.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[15]));
+                parameters[15].Value =security.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[15]));
                 parameters[16] = new SqlParameter("@Addr1", SqlDbType.VarChar);
                 parameters[16].Value = masterRow[16];
                 parameters[17] = new SqlParameter("@Addr2", SqlDbType.VarChar);
@@ -2829,7 +2829,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[28] = new SqlParameter("@EmaiID2", SqlDbType.VarChar);
                 parameters[28].Value = masterRow[28];
                 parameters[29] = new SqlParameter("@IFADBName", SqlDbType.VarChar);
-                parameters[29].Value =decrypt.Encrypt256( Convert.ToString(masterRow[27]), Convert.ToString(masterRow[29]));
+                parameters[29].Value =security.Encrypt256( Convert.ToString(masterRow[27]), Convert.ToString(masterRow[29]));
                 parameters[30] = new SqlParameter("@IFADBCreaDate", SqlDbType.SmallDateTime);
                 parameters[30].Value = masterRow[30];
                 parameters[31] = new SqlParameter("@StateID", SqlDbType.TinyInt);
@@ -2855,7 +2855,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[41] = new SqlParameter("@ForgPassQueID", SqlDbType.Int);
                 parameters[41].Value = 0;
                 parameters[42] = new SqlParameter("@ForgPassQueAnswer", SqlDbType.VarChar);
-                parameters[42].Value = decrypt.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[42]));
+                parameters[42].Value = security.Encrypt256(Convert.ToString(masterRow[27]), Convert.ToString(masterRow[42]));
                 parameters[43] = new SqlParameter("@Remarks", SqlDbType.Text);
                 parameters[43].Value = masterRow[43];
                 parameters[44] = new SqlParameter("@CreaBy", SqlDbType.Int);
@@ -3018,8 +3018,8 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                     parameters[4] = new SqlParameter("@LastName", SqlDbType.VarChar);
                     parameters[4].Value = Convert.ToString(LastName);
                 }
-                string IFAID1 = IFAID.PadLeft(5, '0');
-                sql =  "WM" + IFAID1 + "." + DBSettings.DBObjectOwner + ".spUpadUserMast";
+                string ifaidPad = IFAID.PadLeft(5, '0');
+                sql =  "WM" + ifaidPad + "." + DBSettings.DBObjectOwner + ".spUpadUserMast";
 
 
                 //execute the update script
@@ -3130,7 +3130,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             }
         }
 
-        internal DataSet DeleInvoDeta(int IFAID, int TinyInt, string InvoMastID)
+        internal DataSet DeleInvoDeta(int IFAID, int IsDeActive, string InvoMastID)
         {
             DataLib dataLib = null;
             string sql = string.Empty;
@@ -3142,7 +3142,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[0] = new SqlParameter("@IFAID", SqlDbType.Int);
                 parameters[0].Value = IFAID;
                 parameters[1] = new SqlParameter("@IsDeActive", SqlDbType.TinyInt);
-                parameters[1].Value = TinyInt;
+                parameters[1].Value = IsDeActive;
                 parameters[2] = new SqlParameter("@InvoMastID", SqlDbType.BigInt);
                 parameters[2].Value = InvoMastID;
                 dataLib = new DataLib(DBSettings.DBSourceKey, ConfigurationManager.AppSettings["ConfigFilePath"]);
