@@ -584,7 +584,6 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string strsql = string.Empty;
             IDbDataParameter[] paramDb = null;
             DataSet ds = null;
-            string Sstring = "";
             try
             {
                 objDataLib = new DataLib(DBSettings.DBSourceKey, ConfigurationManager.AppSettings["ConfigFilePath"]);
@@ -619,7 +618,6 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string strsql = string.Empty;
             IDbDataParameter[] paramDb = null;
             DataSet ds = null;
-            string Sstring = "";
             try
             {
                 paramDb = new IDbDataParameter[3];
@@ -659,7 +657,6 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string strsql = string.Empty;
             IDbDataParameter[] paramDb = null;
             DataSet ds = null;
-            string Sstring = "";
             try
             {
                 objDataLib = new DataLib(DBSettings.DBSourceKey, ConfigurationManager.AppSettings["ConfigFilePath"]);
@@ -691,7 +688,6 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string strsql = string.Empty;
             IDbDataParameter[] paramDb = null;
             DataSet ds = null;
-            string Sstring = "";
             try
             {
                 paramDb = new IDbDataParameter[1];
@@ -1124,7 +1120,6 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string strsql = string.Empty;
             IDbDataParameter[] paramDb = null;
             DataSet ds = null;
-            string Sstring = "";
             try
             {
                 
@@ -1228,7 +1223,6 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string strsql = string.Empty;
             IDbDataParameter[] paramDb = null;
             DataSet ds = null;
-            string Sstring = "";
             try
             {
 
@@ -1261,7 +1255,6 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
             string strsql = string.Empty;
             IDbDataParameter[] paramDb = null;
             DataSet ds = null;
-            string Sstring = "";
             try
             {
 

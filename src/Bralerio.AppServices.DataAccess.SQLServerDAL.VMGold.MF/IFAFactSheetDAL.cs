@@ -30,8 +30,8 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                               new SqlParameter( "@DistID", SqlDbType.Int)                                                       
                            });
 
-                mParam[0].Value = Convert.ToInt32(ifaid);
-                mParam[1].Value = Convert.ToInt32(distid);
+                mParam[0].Value = ifaid;
+                mParam[1].Value = distid;
 
                 mDBKey = GetIFADBKey(ifaid);
                 if (mDBKey == null || mDBKey == "")

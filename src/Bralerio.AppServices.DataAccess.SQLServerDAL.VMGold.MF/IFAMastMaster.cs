@@ -53,7 +53,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                     parameters = null;
                     parameters = new IDbDataParameter[12];
                     parameters[0] = new SqlParameter("@ID", SqlDbType.Int);
-                    ((SqlParameter)parameters[0]).Direction = ParameterDirection.InputOutput;
+                    parameters[0].Direction = ParameterDirection.InputOutput;
                     parameters[1] = new SqlParameter("@IFAID", SqlDbType.Int);
                     parameters[2] = new SqlParameter("@PlanID", SqlDbType.Int);
                     parameters[3] = new SqlParameter("@PlanRateID", SqlDbType.Int);
@@ -80,8 +80,8 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                     parameters[11].Value = Convert.ToInt32(detailData.Tables[6].Rows[0]["IFAPromID"]);
                     sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spOrdeMastSave";
                     //execute the update script
-                    result = Convert.ToInt32(dataLib.ExecuteNonQuery(transaction, CommandType.StoredProcedure, sql, parameters));
-                    orderMastID = Convert.ToInt32(((SqlParameter)parameters[0]).Value);
+                    result = dataLib.ExecuteNonQuery(transaction, CommandType.StoredProcedure, sql, parameters);
+                    orderMastID = Convert.ToInt32(parameters[0].Value);
                     for (int i = 0; i < detailData.Tables[5].Rows.Count; i++)
                     {
                         //Save OrderDeta
@@ -126,7 +126,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                                               
                         sql = "WMAdmin." + DBSettings.DBObjectOwner + ".[spOrdeDetaSave]";
                         //execute the update script
-                        result = Convert.ToInt32(dataLib.ExecuteNonQuery(transaction, CommandType.StoredProcedure, sql, parameters));
+                        result = dataLib.ExecuteNonQuery(transaction, CommandType.StoredProcedure, sql, parameters);
 
                     }
                 }
@@ -190,7 +190,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 //create parameters              
                 parameters = new IDbDataParameter[66];
                 parameters[0] = new SqlParameter("@ID", SqlDbType.Int);
-                ((SqlParameter)parameters[0]).Direction = ParameterDirection.InputOutput;
+                parameters[0].Direction = ParameterDirection.InputOutput;
                 parameters[2] = new SqlParameter("@ARN", SqlDbType.VarChar);
                 parameters[1] = new SqlParameter("@Type", SqlDbType.TinyInt);
                 parameters[3] = new SqlParameter("@SaluCode", SqlDbType.VarChar);
@@ -335,7 +335,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 if (recordsAffected == 1)
                 {
                     isBusinessException = true;
-                    ifaMastID = Convert.ToInt32(((SqlParameter)parameters[0]).Value);
+                    ifaMastID = Convert.ToInt32(parameters[0].Value);
                     parameters = null;
                     parameters = new IDbDataParameter[10];
                     parameters[0] = new SqlParameter("@ID", SqlDbType.Int);
@@ -844,7 +844,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters = null;
                 parameters = new IDbDataParameter[13];
                 parameters[0] = new SqlParameter("@ID", SqlDbType.Int);
-                ((SqlParameter)parameters[0]).Direction = ParameterDirection.InputOutput;
+                parameters[0].Direction = ParameterDirection.InputOutput;
                 parameters[1] = new SqlParameter("@IFAID", SqlDbType.Int);
                 parameters[2] = new SqlParameter("@PlanID", SqlDbType.Int);
                 parameters[3] = new SqlParameter("@PlanRateID", SqlDbType.Int);
@@ -881,8 +881,8 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spInvoiMastSave";
                
                 //execute the update script
-                result = Convert.ToInt32(dataLib.ExecuteNonQuery(transaction, CommandType.StoredProcedure, sql, parameters));
-                ivoMastID = Convert.ToInt32(((SqlParameter)parameters[0]).Value);
+                result = dataLib.ExecuteNonQuery(transaction, CommandType.StoredProcedure, sql, parameters);
+                ivoMastID = Convert.ToInt32(parameters[0].Value);
                 for (int i = 0; i < detailData.Tables[1].Rows.Count; i++)
                  {
                 
@@ -929,7 +929,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                        
                 sql = "WMAdmin." + DBSettings.DBObjectOwner + ".[spInvoiDetaSave]";
                 //execute the update script
-                result = Convert.ToInt32(dataLib.ExecuteNonQuery(transaction, CommandType.StoredProcedure, sql, parameters));
+                result = dataLib.ExecuteNonQuery(transaction, CommandType.StoredProcedure, sql, parameters);
                 
                 }
                 
@@ -1358,9 +1358,9 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[2] = new SqlParameter("@optionType", SqlDbType.Int);
 
 
-                parameters[0].Value = Convert.ToInt32(id);
+                parameters[0].Value = id;
                 parameters[1].Value = type;
-                parameters[2].Value = Convert.ToInt32(optionType);
+                parameters[2].Value = optionType;
                 dataLib = new DataLib(DBSettings.DBSourceKey, ConfigurationManager.AppSettings["ConfigFilePath"]);
                 sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spAddonDetaGet";
 
@@ -1400,7 +1400,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters = new IDbDataParameter[1];
                 parameters[0] = new SqlParameter("@IFAID", SqlDbType.Int);
 
-                parameters[0].Value = Convert.ToInt32(IFAID);
+                parameters[0].Value = IFAID;
                 dataLib = new DataLib(DBSettings.DBSourceKey, ConfigurationManager.AppSettings["ConfigFilePath"]);
                 sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spAddonModuleGet";
 
@@ -1438,7 +1438,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters = new IDbDataParameter[1];
                 parameters[0] = new SqlParameter("@IFAID", SqlDbType.Int);
 
-                parameters[0].Value = Convert.ToInt32(IFAID);
+                parameters[0].Value = IFAID;
                 dataLib = new DataLib(DBSettings.DBSourceKey, ConfigurationManager.AppSettings["ConfigFilePath"]);
                 sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spAddonModuleServiceGet";
 
@@ -1821,11 +1821,11 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[3] = new SqlParameter("@SubsModuDetaid", SqlDbType.Int);
                 parameters[4] = new SqlParameter("@SubsStatusType", SqlDbType.Int);
 
-                parameters[0].Value = Convert.ToInt32(ifaid);
-                parameters[1].Value = Convert.ToInt32(invoid);
-                parameters[2].Value = Convert.ToInt32(SubsDetaID);
-                parameters[3].Value = Convert.ToInt32(SubsModuDetaid);
-                parameters[4].Value = Convert.ToInt32(SubsStatustype);
+                parameters[0].Value = ifaid;
+                parameters[1].Value = invoid;
+                parameters[2].Value = SubsDetaID;
+                parameters[3].Value = SubsModuDetaid;
+                parameters[4].Value = SubsStatustype;
                 sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spUpdaCustSubsStatus";
 
                 //Execute the query
@@ -1865,8 +1865,8 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[0] = new SqlParameter("@ifaid", SqlDbType.Int);
                 parameters[1] = new SqlParameter("@CustID", SqlDbType.Int);
 
-                parameters[0].Value = Convert.ToInt32(ifaid);
-                parameters[1].Value = Convert.ToInt32(CustID);
+                parameters[0].Value = ifaid;
+                parameters[1].Value = CustID;
                    sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spUpdaCustID";
 
                 //Execute the query
@@ -1948,7 +1948,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 dataLib = new DataLib(DBSettings.DBSourceKey, ConfigurationManager.AppSettings["ConfigFilePath"]);
                 parameters = new IDbDataParameter[1];
                 parameters[0] = new SqlParameter("@ifaid", SqlDbType.Int);
-                parameters[0].Value = Convert.ToInt32(ifaid);
+                parameters[0].Value = ifaid;
                 sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spSubsStatGet";              
 
                 //Execute the query
@@ -2768,7 +2768,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 //create parameters              
                 parameters = new IDbDataParameter[65];
                 parameters[0] = new SqlParameter("@ID", SqlDbType.Int);
-                ((SqlParameter)parameters[0]).Direction = ParameterDirection.InputOutput;
+                parameters[0].Direction = ParameterDirection.InputOutput;
                  parameters[0].Value = masterRow[0];
 
                 parameters[2] = new SqlParameter("@ARN", SqlDbType.VarChar);
@@ -3224,7 +3224,7 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
                 parameters[0] = new SqlParameter("@InvoDate", SqlDbType.VarChar);
                 parameters[0].Value = Convert.ToString(InvoDate);
                 parameters[1] = new SqlParameter("@InvoNo", SqlDbType.BigInt);
-                parameters[1].Value = Convert.ToInt32(InvoNo);
+                parameters[1].Value = InvoNo;
 
                 sql = "WMAdmin." + DBSettings.DBObjectOwner + ".spFetchPrintInvoDeta";          
 
