@@ -15,7 +15,7 @@ public class AutoSubsTests
     static DataRow[] Of(DataSet ds, int ifa, int table = 0) => ds.Tables[table].Select("IFAID = " + ifa, ds.Tables[table].Columns[0].ColumnName);
 
     [Fact]
-    public void Job13_subscriptions_are_listed_logged_finished_and_advisor_logins_read()
+    public void subscriptions_are_listed_logged_finished_and_advisor_logins_read()
     {
         Adv(201);
         db.Run("INSERT INTO AutoImportSubsLog (IFAID, RegiID, RefeNumb) VALUES (201, 1, 'R201'), (201, 2, 'R202')");
@@ -48,7 +48,7 @@ public class AutoSubsTests
     }
 
     [Fact]
-    public void Job13_error_paths_answer_false_when_nothing_is_stored_and_fall_back_to_the_admin_key()
+    public void error_paths_answer_false_when_nothing_is_stored_and_fall_back_to_the_admin_key()
     {
         Adv(209);
         Assert.False(dal.GetAllowWMAccess("209"));
@@ -68,7 +68,7 @@ public class AutoSubsTests
     }
 
     [Fact]
-    public void Job14_AUM_runs_move_through_their_states_and_the_reprocess_runs()
+    public void AUM_runs_move_through_their_states_and_the_reprocess_runs()
     {
         Adv(204);
         dal.SetAutoAUMRequest("204", "M");
@@ -113,7 +113,7 @@ public class AutoSubsTests
     }
 
     [Fact]
-    public void Job15_mismatched_folios_are_found_logged_counted_and_frozen()
+    public void mismatched_folios_are_found_logged_counted_and_frozen()
     {
         Adv(205);
         db.Run("INSERT INTO WM00205.dbo.AUMCompData (FoliID, FundID, FoliNumb, AMCShorName, RegiShorName, DistID, WMUnits, RTAUnits) VALUES " +
@@ -143,7 +143,7 @@ public class AutoSubsTests
     }
 
     [Fact]
-    public void Job16_WBR2A_references_are_counted_requested_and_listed()
+    public void WBR2A_references_are_counted_requested_and_listed()
     {
         Adv(206, StandIn.PoolOfOneKey);
         dal.SetAutoAUMRequest("206", "W", "9");
@@ -165,7 +165,7 @@ public class AutoSubsTests
     }
 
     [Fact]
-    public void Job17_SIP_runs_logs_folios_and_inception_requests()
+    public void SIP_runs_logs_folios_and_inception_requests()
     {
         Adv(207);
         db.Run("INSERT INTO AutoSIPLog (IFAID, DistID) VALUES (207, 7), (207, 8)");
@@ -193,7 +193,7 @@ public class AutoSubsTests
     }
 
     [Fact]
-    public void Job18_RTA_requests_are_summarised_and_updated()
+    public void RTA_requests_are_summarised_and_updated()
     {
         Adv(208);
         db.Run("INSERT INTO RTARequestLog (RTA, IFAID, RequDate) VALUES ('CAMS', 208, '2026-12-03 10:00'), ('CAMS', 208, '2026-12-03 15:30'), " +
@@ -213,7 +213,7 @@ public class AutoSubsTests
     }
 
     [Fact]
-    public void Job19_relationship_managers_and_their_advisors()
+    public void relationship_managers_and_their_advisors()
     {
         Adv(212); Adv(213); Adv(214);
         db.Run("INSERT INTO IFASupportDetails (IFAID, RMName, RMEmailID, AMName, AMEmailID) VALUES (212, 'RM Ravi', 'ravi@rm.in', 'Sam', 'sam@sm.in'), " +

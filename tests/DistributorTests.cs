@@ -25,7 +25,7 @@ public class DistributorTests
     }
 
     [Fact]
-    public void Job7_AMC_lists()
+    public void AMC_lists()
     {
         db.Run("INSERT INTO IFAMast (IFAID, IFAName, DBKey) VALUES (120, 'Advisor 120', 'WMData')");
         db.Run("INSERT INTO AMCMast (AMCName, AMCShorName, AMCGSTRegiNo, IsActive) VALUES ('Zeta MF', 'ZMF', '27AAAZ', 1), ('Axis MF', 'AXMF', '27AAAX', 1), " +
@@ -36,7 +36,7 @@ public class DistributorTests
     }
 
     [Fact]
-    public void Job8_service_tax_rate_in_force_at_a_date()
+    public void service_tax_rate_in_force_at_a_date()
     {
         db.Run("INSERT INTO ServTaxMast (TaxRate, FromDate) VALUES (12.0, '1995-04-01'), (15.0, '1997-06-01')");
         Assert.Equal(12.0m, Convert.ToDecimal(dal.GetServTax("1996-01-01").Rows[0]["TaxRate"]));
@@ -45,7 +45,7 @@ public class DistributorTests
     }
 
     [Fact]
-    public void Job9_distributor_invoices_saved_read_changed_and_deleted()
+    public void distributor_invoices_saved_read_changed_and_deleted()
     {
         db.Run("INSERT INTO IFAMast (IFAID, IFAName, DBKey) VALUES (121, 'Advisor 121', 'WMData'), (122, 'Advisor 122', NULL)");
         string a = Convert.ToString(dal.SaveMFServiceTaxInvoiceLog(Invoice("", "INV-1", "Axis MF", 1000m), "WM00121").Tables[0].Rows[0]["STInvoLogID"]);
@@ -75,7 +75,7 @@ public class DistributorTests
     }
 
     [Fact]
-    public void Job10_an_advisors_database_key()
+    public void an_advisors_database_key()
     {
         db.Run("INSERT INTO IFAMast (IFAID, IFAName, DBKey) VALUES (123, 'Advisor 123', 'WMData'), (124, 'Advisor 124', 'WMOther')");
         Assert.Equal("WMData", dal.GetDBKey("123"));

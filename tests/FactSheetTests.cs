@@ -16,7 +16,7 @@ public class FactSheetTests
         db.Run($"INSERT INTO WMSupport.dbo.IFAMISLog (IFAID, Category, LogCount, LogDate, Status, ReportType) VALUES ({ifa}, '{cat}', {count}, DATEADD(DAY, {-daysAgo}, GETDATE()), '{status}', {type})");
 
     [Fact]
-    public void Job11_fact_sheet_distributors_asset_classes_and_import_log()
+    public void fact_sheet_distributors_asset_classes_and_import_log()
     {
         Adv(140, "'WMData'");
         db.Run("INSERT INTO WM00140.dbo.InveData (ClieID, AssetClass, Amount) VALUES (1, 'MF', 1000), (2, 'MF', 500), (1, 'LI', 250)");
@@ -48,7 +48,7 @@ public class FactSheetTests
     }
 
     [Fact]
-    public void Job11_advisor_without_key_or_key_row_uses_the_admin_connection()
+    public void advisor_without_key_or_key_row_uses_the_admin_connection()
     {
         Adv(141, "NULL");
         db.Run("INSERT INTO WM00141.dbo.InveData (ClieID, AssetClass, Amount) VALUES (1, 'GI', 100), (2, 'GI', 50)");
@@ -58,7 +58,7 @@ public class FactSheetTests
     }
 
     [Fact]
-    public void Job12_MIS_and_auto_utility_reports()
+    public void MIS_and_auto_utility_reports()
     {
         Adv(145, "'WMData'"); Adv(146, "NULL"); Adv(147, "NULL");
         Log(145, "Usage", 3, 1); Log(145, "Usage", 2, 40); Log(146, "Usage", 4, 1); Log(147, "Usage", 9, 1);

@@ -39,7 +39,7 @@ public class IFAMastTests
     }
 
     [Fact]
-    public void Job20_subdomain_email_and_mobile_checks_and_otps()
+    public void subdomain_email_and_mobile_checks_and_otps()
     {
         Adv(301); Adv(302);
         Assert.Equal(new[] { "0", "1", "1" }, new[] { dal.GetSubDomainNameAvail("sub301", 0), dal.GetSubDomainNameAvail("sub301", 301), dal.GetSubDomainNameAvail("free301", 0) });
@@ -57,7 +57,7 @@ public class IFAMastTests
     }
 
     [Fact]
-    public void Job21_registration_saves_advisor_header_subscription_and_modules_then_reads_them_back()
+    public void registration_saves_advisor_header_subscription_and_modules_then_reads_them_back()
     {
         DataRow empty = dal.GetMasterRow(399);
         Assert.Equal(DataRowState.Detached, empty.RowState);
@@ -112,7 +112,7 @@ public class IFAMastTests
     }
 
     [Fact]
-    public void Job21_customer_update_reaches_the_advisor_database_and_custid_and_age_logic_are_saved()
+    public void customer_update_reaches_the_advisor_database_and_custid_and_age_logic_are_saved()
     {
         Adv(303, ", DBKey", $", '{StandIn.DataKey}'");
         Adv(304, ", DBKey", $", '{StandIn.DataKey}'");
@@ -152,7 +152,7 @@ public class IFAMastTests
     }
 
     [Fact]
-    public void Job22_customer_lookups_by_mobile_custid_dates_and_sync_stamp()
+    public void customer_lookups_by_mobile_custid_dates_and_sync_stamp()
     {
         Adv(311, ", CreatedDate, ModiOn, SubsExpiDate, PlanID", ", '2026-01-10', '2026-01-10', '2026-06-30', 312");
         Adv(312, ", CreatedDate, ModiOn, SubsExpiDate, PlanID, MobiNumb2", ", '2026-03-10', '2026-07-01', '2027-06-30', 312, '9000000311'");
@@ -183,7 +183,7 @@ public class IFAMastTests
     }
 
     [Fact]
-    public void Job23_plans_addons_prices_account_days_and_tax()
+    public void plans_addons_prices_account_days_and_tax()
     {
         db.Run("INSERT INTO PlanMast (PlanID, PlanName, TypeID, IsActive) VALUES (321, 'Gold', 'A', 1), (322, 'Silver', 'A', 1), (323, 'Old', 'A', 0)");
         db.Run("INSERT INTO PlanRate (PlanRateID, PlanID, PlanType, OptiID, Amount, Days) VALUES (321, 321, 'Y', 1, 12000, 365), (322, 321, 'H', 1, 6500, 182), (323, 322, 'Y', 1, 8000, 365)");
@@ -233,7 +233,7 @@ public class IFAMastTests
     }
 
     [Fact]
-    public void Job24_promo_codes_are_added_then_updated_through_the_session_temp_table()
+    public void promo_codes_are_added_then_updated_through_the_session_temp_table()
     {
         Assert.Equal("2", dal.UpdatePromeDetail(Table("IfaID,PromoCode,amount,Type,Reason", new object[] { 331, "NEW10", 500, 1, "launch" }, new object[] { 331, "FEST", 20, 2, "festival" })));
         Assert.Equal("2", dal.UpdatePromeDetail(Table("IfaID,PromoCode,amount,Type,Reason", new object[] { 331, "NEW10", 700, 1, "raised" }, new object[] { 332, "NEW10", 300, 1, "other" })));
@@ -248,7 +248,7 @@ public class IFAMastTests
     }
 
     [Fact]
-    public void Job25_subscription_amounts_keep_one_active_per_status()
+    public void subscription_amounts_keep_one_active_per_status()
     {
         const string cols = "SubsAmountID,IFAID,SubsAmount,Status,IsActive";
         int first = Int(dal.SaveSubsAmountMast(Table(cols, new object[] { 0, 341, 1000, 1, 1 })));

@@ -45,7 +45,7 @@ public class InvoiceTests
         .Where(f => File.GetLastWriteTime(f) >= since.AddSeconds(-1)).Select(File.ReadAllText));
 
     [Fact]
-    public void Job26_subscription_is_saved_with_modules_and_wallet_then_status_renewal_and_upgrade_are_computed()
+    public void subscription_is_saved_with_modules_and_wallet_then_status_renewal_and_upgrade_are_computed()
     {
         Adv(401); Rates(401, 3650); Rates(402, 7300);
         List<int> ids = dal.SaveSubsDeta(Subs(Sub(401, 401, 180), Modules(new object[] { "", "", "", "0", 2, 11 }, new object[] { "", "", "", "0", 3, 12 }),
@@ -73,7 +73,7 @@ public class InvoiceTests
     }
 
     [Fact]
-    public void Job26_error_paths_given_subsdetaid_rollback_and_unknown_subscription()
+    public void error_paths_given_subsdetaid_rollback_and_unknown_subscription()
     {
         Adv(402);
         int sid = dal.SaveSubsDeta(Subs(Sub(402, 401, 30), Modules(new object[] { "", "", "", "0", 1, 11 }), Wallet()))[0];
@@ -89,7 +89,7 @@ public class InvoiceTests
     }
 
     [Fact]
-    public void Job27_order_becomes_an_invoice_that_is_numbered_discounted_found_and_mailed()
+    public void order_becomes_an_invoice_that_is_numbered_discounted_found_and_mailed()
     {
         Adv(411);
         DataTable order = Table("IFAID,PlanID,PlanRateID,SalesID,OrdeNo,OrdeAmount,TotaDiscount,ServTax,Status,TrackID,IFAPromID",
@@ -124,7 +124,7 @@ public class InvoiceTests
     }
 
     [Fact]
-    public void Job27_complimentary_direct_cancelled_and_deleted_invoices()
+    public void complimentary_direct_cancelled_and_deleted_invoices()
     {
         Adv(412); Rates(403, 1150, "M", 30);
         db.Run("INSERT INTO IFASubsDeta (IFAID, PlanID, PlanRateID, StarDate, ExpiDate, Status) VALUES (412, 403, 403, '2026-06-30', '2027-06-30', 1)");
@@ -152,7 +152,7 @@ public class InvoiceTests
     }
 
     [Fact]
-    public void Job27_error_paths_empty_order_failed_invoice_rolls_back_unknown_track_and_invoice()
+    public void error_paths_empty_order_failed_invoice_rolls_back_unknown_track_and_invoice()
     {
         DataTable noOrder = Table("IFAID,PlanID,PlanRateID,SalesID,OrdeNo,OrdeAmount,TotaDiscount,ServTax,Status,TrackID,IFAPromID");
         Assert.Equal(0, dal.OrderDetailSave(Set(null, null, null, null, null, Table(Deta), noOrder)));
@@ -164,7 +164,7 @@ public class InvoiceTests
     }
 
     [Fact]
-    public void Job28_invoices_get_gst_details_are_printed_once_fetched_and_approved()
+    public void invoices_get_gst_details_are_printed_once_fetched_and_approved()
     {
         Adv(421);
         object[] line = { 0, 0, 21, 1000, "", "", 1, "", "", "" };
@@ -202,7 +202,7 @@ public class InvoiceTests
     }
 
     [Fact]
-    public void Job29_sots_credits_are_ledgered_and_mailed_and_the_wallet_is_summed()
+    public void sots_credits_are_ledgered_and_mailed_and_the_wallet_is_summed()
     {
         Adv(431);
         object[] line = { 0, 0, 31, 1000, "", "", 5, "", "", "" };
@@ -234,7 +234,7 @@ public class InvoiceTests
     }
 
     [Fact]
-    public void Job29_error_path_a_credit_for_an_unknown_invoice_answers_0_and_stores_nothing()
+    public void error_path_a_credit_for_an_unknown_invoice_answers_0_and_stores_nothing()
     {
         Adv(432);
         Assert.Equal(0, dal.SaveIFASotsCredledger(432, 999999, 1));
@@ -243,7 +243,7 @@ public class InvoiceTests
     }
 
     [Fact]
-    public void Job30_sales_codes_are_valid_only_when_known_and_active()
+    public void sales_codes_are_valid_only_when_known_and_active()
     {
         db.Run("INSERT INTO MagicSales.dbo.ServProvMast (SaleCode, Name, MobiNumb, IsActive) VALUES ('S441', 'Ravi', '9000000441', 1), ('S442', 'Asha', '9000000442', 0)");
         DataSet ok = dal.valsalecode("S441", "9811111111", "Customer");

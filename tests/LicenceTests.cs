@@ -15,7 +15,7 @@ public class LicenceTests
     }
 
     [Fact]
-    public void Job6_advisor_found_by_login_and_its_licence_checked()
+    public void advisor_found_by_login_and_its_licence_checked()
     {
         db.Run("INSERT INTO IFAMast (IFAID, IFAName, CustID, LoginID, EmailID, Password) VALUES (110, 'Advisor 110', 'C110', 'adv110', 'a110@mail.in', 'p110'), " +
                "(111, 'Advisor 111', 'C111', 'adv111', 'a111@mail.in', 'p111'), (112, 'Advisor 112', NULL, 'adv112', 'a112@mail.in', 'p112')");

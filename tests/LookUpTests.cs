@@ -12,7 +12,7 @@ public class LookUpTests
 
 
     [Fact]
-    public void Job1_reference_lists_for_forms()
+    public void reference_lists_for_forms()
     {
         Assert.Null(dal.GetCompanyList(true));
         db.Run("INSERT INTO CompanyMast (CompName, IsLife, IsActive) VALUES ('Star Health', 0, 1), ('Bajaj General', 0, 1), ('Old General', 0, 0)");
@@ -38,7 +38,7 @@ public class LookUpTests
     }
 
     [Fact]
-    public void Job2_mail_template_by_id()
+    public void mail_template_by_id()
     {
         db.Run("INSERT INTO VMGSYS.dbo.MailText (ReportID, Subject, MailBody) VALUES (101, 'Welcome', 'Dear advisor'), (102, 'Renewal due', 'Please renew')");
         DataTable t = dal.GetMailText(102);
@@ -48,7 +48,7 @@ public class LookUpTests
     }
 
     [Fact]
-    public void Job3_last_login_per_user_of_a_database()
+    public void last_login_per_user_of_a_database()
     {
         db.Run("INSERT INTO UserLogiLog (DbName, UserID, LogiDate) VALUES ('WM00103', 'ravi', '2026-12-01 10:00'), ('WM00103', 'ravi', '2026-12-08 09:30'), " +
                "('WM00103', 'asha', '2026-11-20 18:00'), ('WM00104', 'ravi', '2026-12-09 11:00')");
@@ -60,7 +60,7 @@ public class LookUpTests
     }
 
     [Fact]
-    public void Job4_service_clients_authenticate()
+    public void service_clients_authenticate()
     {
         db.Run("INSERT INTO WCFAuthMast (AppID, AppName, AppUSERID, AppPASSWORD) VALUES (101, 'Mobile app', 'mob', 'm-pass'), (102, 'Web', 'web', 'w-pass')");
         Assert.Equal(new[] { "Mobile app" }, Col(dal.GETWCFAuthMast(101, "mob", "m-pass"), "AppName"));
@@ -70,7 +70,7 @@ public class LookUpTests
     }
 
     [Fact]
-    public void Job5_support_contacts_are_saved_and_read()
+    public void support_contacts_are_saved_and_read()
     {
         db.Run("INSERT INTO IFAMast (IFAID, IFAName) VALUES (106, 'Advisor 106'), (107, 'Advisor 107')");
         var t = new DataTable();
