@@ -588,13 +588,13 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
         /// <returns>list of integers.</returns>
         public List<int> SaveSubsDeta(DataSet detailData)
         {
-            List<int> DataSetResult = null;
+            List<int> Result = null;
 
             IFAMastMaster objIFAMaster = new IFAMastMaster();
             try
             {
-                DataSetResult = objIFAMaster.SaveSubsDeta(detailData);
-                return DataSetResult;
+                Result = objIFAMaster.SaveSubsDeta(detailData);
+                return Result;
             }
             catch (SqlException exception)
             {
@@ -620,13 +620,13 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
         /// <returns>int.</returns>
         public int SaveInvoDeta(DataSet detailData)
         {
-            int DataSetResult = 0;
+            int Result = 0;
 
             IFAMastMaster objIFAMaster = new IFAMastMaster();
             try
             {
-                DataSetResult = objIFAMaster.SaveInvoDeta(detailData);
-                return DataSetResult;
+                Result = objIFAMaster.SaveInvoDeta(detailData);
+                return Result;
             }
             catch (SqlException exception)
             {
@@ -680,13 +680,13 @@ namespace Bralerio.AppServices.DataAccess.SQLServerDAL.VMGold.MF
         /// <returns>int.</returns>
         public int OrderDetailSave(DataSet detailData)
         {
-            int DataSetResult = 0;
+            int Result = 0;
 
             IFAMastMaster objIFAMaster = new IFAMastMaster();
             try
             {
-                DataSetResult = objIFAMaster.OrderDetailSave(detailData);
-                return DataSetResult;
+                Result = objIFAMaster.OrderDetailSave(detailData);
+                return Result;
             }
             catch (SqlException exception)
             {
